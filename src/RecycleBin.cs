@@ -27,9 +27,6 @@ namespace RecycleBinPlugin
                         (context.PrimaryEntityName.ToLower().Equals("opportunity")) ||
                         (context.PrimaryEntityName.ToLower().Equals("lead")))
                     {
-                        // Obtain the entity reference from the execution context
-                        EntityReference entityRef = (EntityReference)context.InputParameters["Target"];
-
                         Entity recycleBinEntity = new Entity("ma_recyclebin");
 
                         //Set the value of the custom field for name of entity
